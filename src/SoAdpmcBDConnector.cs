@@ -40,6 +40,10 @@ namespace KSoAdpmcBD
 
              g_valueA = valueA;
              g_valueB = valueB;
+             if ((com != null))
+             {
+                 ((IClientChannel)com).Abort();
+             }
              com = new KactusDiscovery.ServiceWrapper<IKSoAdpmcWCF>(valueA, valueB).Channel;
         }
 
@@ -68,8 +72,7 @@ namespace KSoAdpmcBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-                object com_data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (com_data == null) ? DBNull.Value : com_data;
+                throw new COMException($"{te.GetType().FullName}{Message}");
             }
             catch (Exception ex)
             {
@@ -278,13 +281,13 @@ namespace KSoAdpmcBD
             {
                 p_data_out = 0;
                 p_txtError = ce.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException te)
             {
                 p_data_out = 0;
                 p_txtError = te.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -483,12 +486,7 @@ namespace KSoAdpmcBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-              
-                object[] concpDataIN = (object[])pDataIN;
-                object[] retpDataOUT;
-                int retValue = com.EjecutarSQL(concpDataIN, out retpDataOUT, out pStError);
-                pDataOUT = retpDataOUT;
-                return retValue;
+                throw new COMException($"{te.GetType().FullName}  {Message}");
             }
             catch (Exception ex)
             {

@@ -48,10 +48,13 @@ public class KSoAdpmcTests : IDisposable
         int resultado;
         object datosSalida;
         string error;
-        using (Conectar("ana", out resultado, out datosSalida, out error))
+        using (var servidor = Conectar("ana", out resultado, out datosSalida, out error))
         {
             Assert.Equal(0, resultado);
             Assert.Equal(new object[] { "ana" }, (object[])datosSalida);
+            // A login that doesn't reach the server (Mono reports the lost connection as a timeout) fails.
+            ReabrirServidor();
+            Assert.Equal(1, servidor.ProgramLogin(new object[] { "ana" }, out datosSalida, out error));
         }
         using (Conectar("", out resultado, out datosSalida, out error))
         {
@@ -132,7 +135,12 @@ public class KSoAdpmcTests : IDisposable
             appServer.AS_ApplyUpdates("Reconexion", "datos", -1, out errores, ref ownerData);
             ReabrirServidor();
             Assert.Equal("datos", appServer.AS_GetRecords("Reconexion", -1, out registros, 0, "", ref parametros, ref ownerData));
+            // Under Mono a lost connection is a timeout: an update or statement that timed out isn't sent again.
             ReabrirServidor();
+            Assert.Throws<COMException>(() => appServer.AS_ApplyUpdates("Reconexion", "otros", -1, out errores, ref ownerData));
+            Assert.Equal("datos", appServer.AS_GetRecords("Reconexion", -1, out registros, 0, "", ref parametros, ref ownerData));
+            ReabrirServidor();
+            Assert.Throws<COMException>(() => servidor.EjecutarSQL(new object[] { "select 1" }, out datosSalida, out error));
             Assert.Equal(0, servidor.EjecutarSQL(new object[] { "select 1" }, out datosSalida, out error));
             ReabrirServidor();
             var ex = Assert.Throws<COMException>(() => servidor.Generic(new object[] { "x" }, out datosSalida));
