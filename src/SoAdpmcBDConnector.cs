@@ -267,9 +267,8 @@ namespace KSoAdpmcBD
             try
             {
                 g_data_in = p_data_in;
-                object[] pDataIN = (object[])p_data_in;
                 object[] pDataOUT;
-                int retValue = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
+                int retValue = com.ProgramLogin((object[])p_data_in, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
                 return retValue;
             }
@@ -385,9 +384,8 @@ namespace KSoAdpmcBD
 
             try
             {
-                object[] concpArrPrograma = (object[])pArrPrograma;
                 object[] retData;
-                com.BuscarPathProgramaArreglo(concpArrPrograma, pStParams, pStTipUsua, pStCodUsua, out retData);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out retData);
                 pDataOUT = retData;
             }
             catch (FaultException fe)
@@ -412,9 +410,7 @@ namespace KSoAdpmcBD
   
             try
             {
-                object[] concpDataIN = (object[])pDataIN;
-                int retValue = com.GenerarRMT(concpDataIN);
-                return retValue;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException fe)
             {
@@ -438,8 +434,7 @@ namespace KSoAdpmcBD
               
             try
             {
-                object[] concpDataIN = (object[])pDataIN;
-                com.AsignaEmpresa(concpDataIN);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException fe)
             {
@@ -463,9 +458,8 @@ namespace KSoAdpmcBD
 
             try
             {
-                object[] concpDataIN = (object[])pDataIN;
                 object[] retpDataOUT;
-                int retValue = com.EjecutarSQL(concpDataIN, out retpDataOUT, out pStError);
+                int retValue = com.EjecutarSQL((object[])pDataIN, out retpDataOUT, out pStError);
                 pDataOUT = retpDataOUT;
                 return retValue;
             }
@@ -477,9 +471,8 @@ namespace KSoAdpmcBD
             {
                 InicializaServer();
                             
-                object[] concpDataIN = (object[])pDataIN;
                 object[] retpDataOUT;
-                int retValue = com.EjecutarSQL(concpDataIN, out retpDataOUT, out pStError);
+                int retValue = com.EjecutarSQL((object[])pDataIN, out retpDataOUT, out pStError);
                 pDataOUT = retpDataOUT;
                 return retValue;
             }
