@@ -19,7 +19,7 @@ namespace KSoAdpmcBD
         private string g_Txterror;
         private string g_valueA;
         private string g_valueB;
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         public KSoAdpmc()
         {
            
@@ -72,7 +72,7 @@ namespace KSoAdpmcBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -153,7 +153,7 @@ namespace KSoAdpmcBD
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -179,7 +179,7 @@ namespace KSoAdpmcBD
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -204,7 +204,7 @@ namespace KSoAdpmcBD
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -229,7 +229,7 @@ namespace KSoAdpmcBD
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -254,7 +254,7 @@ namespace KSoAdpmcBD
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -320,11 +320,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}{Message}");
+                throw new COMException($"{ce.GetType().FullName}{MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}{Message}");
+                throw new COMException($"{te.GetType().FullName}{MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -344,11 +344,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}  {Message}");
+                throw new COMException($"{ce.GetType().FullName}  {MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -368,11 +368,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}  {Message}");
+                throw new COMException($"{ce.GetType().FullName}  {MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -394,11 +394,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}  {Message}");
+                throw new COMException($"{ce.GetType().FullName}  {MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -418,11 +418,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}  {Message}");
+                throw new COMException($"{ce.GetType().FullName}  {MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -442,11 +442,11 @@ namespace KSoAdpmcBD
             }
             catch (CommunicationException ce)
             {
-                throw new COMException($"{ce.GetType().FullName}  {Message}");
+                throw new COMException($"{ce.GetType().FullName}  {MensajeInactividad}");
             }
             catch (TimeoutException te)
             {
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
@@ -479,7 +479,7 @@ namespace KSoAdpmcBD
             catch (TimeoutException te)
             {
                 InicializaServer();
-                throw new COMException($"{te.GetType().FullName}  {Message}");
+                throw new COMException($"{te.GetType().FullName}  {MensajeInactividad}");
             }
             catch (Exception ex)
             {
