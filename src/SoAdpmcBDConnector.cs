@@ -297,20 +297,20 @@ namespace KSoAdpmcBD
         public int Generic(object pDataIN, out object pDataOUT)
         {
                
-            object[] concpDataIN;
+            object[] oDataIN;
             if (pDataIN is System.DBNull)
             {
-               concpDataIN = new object[]{ "" };
+               oDataIN = new object[]{ "" };
             }
             else
             {
-                concpDataIN = (object[])pDataIN;
+                oDataIN = (object[])pDataIN;
             }
 
             try
             {
                 object[] retData;
-                int retValue = com.Generic(concpDataIN, out retData);
+                int retValue = com.Generic(oDataIN, out retData);
                 pDataOUT = retData;
                 return retValue;
             }
