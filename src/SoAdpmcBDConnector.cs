@@ -40,7 +40,7 @@ namespace KSoAdpmcBD
 
              g_valueA = valueA;
              g_valueB = valueB;
-             if ((com != null))
+             if (com != null)
              {
                  ((IClientChannel)com).Abort();
              }
@@ -82,11 +82,11 @@ namespace KSoAdpmcBD
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
         {
-            if ((CommandText == null))  CommandText = String.Empty;
+            if (CommandText == null)  CommandText = String.Empty;
 
-            if ((Params is System.DBNull)) Params = String.Empty;
+            if (Params is System.DBNull) Params = String.Empty;
             object[] oParams;
-            if ((Params is object[]) && (!(Params is System.DBNull)))
+            if (Params is object[] && !(Params is System.DBNull))
             {
                 oParams = (object[])Params;
             }
@@ -490,10 +490,10 @@ namespace KSoAdpmcBD
 
         public void Dispose()
         {
-            if ((com != null))
+            if (com != null)
             {
                 IClientChannel channel = (IClientChannel)com;
-                if ((channel.State == CommunicationState.Faulted))
+                if (channel.State == CommunicationState.Faulted)
                 {
                     channel.Abort();
                 }
